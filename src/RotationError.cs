@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class RotationError : MonoBehaviour {
+
+    public Transform checker;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        float angleReading = 0;
+        Vector3 axisReading = Vector3.left;
+        checker.rotation.ToAngleAxis(out angleReading, out axisReading);
+        float errorRad = Vector3.Angle(checker.up, Vector3.up);
+
+        transform.rotation = checker.rotation;
+        // Copies the checker's rotation, then adds an extra spin about local up equal to the
+        // rotation's total angle.
+        transform.Rotate(Vector3.up * angleReading);
+	}
+}
