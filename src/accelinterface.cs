@@ -18,7 +18,7 @@ public class accelInterface : MonoBehaviour
 
 		float accel = AdvanceCarController.instance.throttleInput;
 		
-		pointer.transform.localPosition = new Vector3(accel * 1.5f, 0, -1f);
+		pointer.transform.localPosition = new Vector3(0, accel * 1.5f, -1f);
 	}
 
 	public void updateTouch (Vector3 pos)

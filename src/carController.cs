@@ -47,6 +47,7 @@ public class carController : RGKCar_C2_ControllerControllerBase
 	void Start () 
 	{	
 		base.Start();
+		health = maxHealth;
 		Main.instance.raceCam.target = cameraAnchor;
 		
 		Main.instance.raceCam.transform.position = cameraAnchor.transform.position + Vector3.up * 5;

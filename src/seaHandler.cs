@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class seaHandler : MonoBehaviour {
+
+	public bool fallUnder;
+}
