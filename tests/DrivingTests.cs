@@ -5,17 +5,10 @@ using Xunit;
 /// <summary>Driving the car in the game scene: buttons, wheel, crashes, water, jump and minimap.</summary>
 public class DrivingTests
 {
-    static carController Drive(out Main main)
-    {
-        main = Play.Game();
-        Play.Do("tap start game", "wait 0.1");
-        return main.carControl;
-    }
-
     [Fact] // job 13
     public void ButtonsDriveBrakeAndReverse()
     {
-        var car = Drive(out _);
+        var car = Play.Drive(out _);
         Play.Do("hold accel", "wait 2");
         Assert.True(car.speed > 50 && car.transform.position.z > 10);
         Play.Do("release accel", "hold brake", "wait 0.1");
@@ -29,7 +22,7 @@ public class DrivingTests
     [Fact] // job 14
     public void SteeringWheelTurnsTheSteer()
     {
-        var car = Drive(out _);
+        var car = Play.Drive(out _);
         // The wheel's centre is at (190, 140) on the screen; the drag turns it a quarter left.
         Play.Do("touch began 0 290 140");
         for (int i = 0; i < 5; i++) Play.Do("touch moved 0 190 240");
@@ -41,7 +34,7 @@ public class DrivingTests
     [Fact] // job 16
     public void CrashesCostHealth()
     {
-        var car = Drive(out var main);
+        var car = Play.Drive(out var main);
         var rock = new GameObject("rock") { tag = "Obstacle" };
         rock.AddComponent<Collider>();
         rock.transform.position = new Vector3(0, 0, 3);
@@ -62,7 +55,7 @@ public class DrivingTests
     [Fact] // job 17
     public void WaterSplashesAndDropsOnTheCamera()
     {
-        var car = Drive(out var main);
+        var car = Play.Drive(out var main);
         var view = main.raceCam.GetComponent<GameCamera>();
         car.transform.position = new Vector3(0, 0, 200);
         Play.Do("wait 0.1");
@@ -78,7 +71,7 @@ public class DrivingTests
     [Fact] // job 18
     public void JumpCameraPlaysInSlowMotion()
     {
-        var car = Drive(out var main);
+        var car = Play.Drive(out var main);
         car.transform.position = new Vector3(0, 0, 130);
         Play.Do("wait 0.1");
         car.transform.position = Vector3.zero;
@@ -95,7 +88,7 @@ public class DrivingTests
     [Fact] // job 19
     public void MapPointerFollowsTheCar()
     {
-        var car = Drive(out _);
+        var car = Play.Drive(out _);
         car.transform.Rotate(new Vector3(0, 90, 0));
         Play.Do("hold accel", "wait 1", "release accel", "wait 5");
         var pointer = GameObject.Find("map pointer").transform;

@@ -21,6 +21,14 @@ static class Play
         return scene;
     }
 
+    /// <summary>The game scene past "start game": the car and the level are there.</summary>
+    public static carController Drive(out Main main)
+    {
+        main = Game();
+        Do("tap start game", "wait 0.1");
+        return main.carControl;
+    }
+
     /// <summary>An empty scene, for scripts that need no Main; the first Step ends its building.</summary>
     public static void Empty(bool freshData = true)
     {

@@ -6,17 +6,10 @@ using Xunit;
 /// <summary>The level's animals, birds, props, rain and camera-facing parts in the game scene.</summary>
 public class WorldTests
 {
-    static carController Level(out Main main)
-    {
-        main = Play.Game();
-        Play.Do("tap start game", "wait 0.1");
-        return main.carControl;
-    }
-
     [Fact] // job 24
     public void AnimalFleesIsCrushedAndRespawns()
     {
-        var car = Level(out var main);
+        var car = Play.Drive(out var main);
         var rabbit = main.currentLevel.animals[Animal.RABBIT];
         car.transform.position = new Vector3(0, 0, 15);
         Play.Do("wait 0.5");
@@ -37,7 +30,7 @@ public class WorldTests
     [Fact] // job 25
     public void BirdTakesOffAndComesBack()
     {
-        var car = Level(out var main);
+        var car = Play.Drive(out var main);
         var bird = main.currentLevel.birds[0];
         Vector3 perch = bird.transform.position;
         car.transform.position = perch - Vector3.forward * 5;
@@ -52,7 +45,7 @@ public class WorldTests
     [Fact] // job 26
     public void PropBreaksWhenHitFastAndResets()
     {
-        var car = Level(out _);
+        var car = Play.Drive(out _);
         var crate = GameObject.Find("crate");
         car.transform.position = new Vector3(0, 0, 85);
         car.rigidbody.velocity = Vector3.forward * 10;
@@ -69,7 +62,7 @@ public class WorldTests
     [Fact] // job 28
     public void RainFollowsTheCameraWithLightningAndDrops()
     {
-        Level(out var main);
+        Play.Drive(out var main);
         var rain = GameObject.Find("rain").GetComponent<rainHandler>();
         float brightest = 0;
         for (int i = 0; i < 600; i++)
@@ -85,7 +78,7 @@ public class WorldTests
     [Fact] // job 30
     public void SignFacesTheCameraAndBloomRendersEachFrame()
     {
-        Level(out var main);
+        Play.Drive(out var main);
         var sign = GameObject.Find("sign").transform;
         RenderTexture.active = null;
         Play.Do("wait 0.1");
