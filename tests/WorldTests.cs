@@ -72,7 +72,7 @@ public class WorldTests
         }
         Assert.InRange(brightest, 1.5f, 2);
         Assert.Equal((main.raceCam.transform.position + Vector3.up).ToString(), rain.transform.position.ToString());
-        Assert.NotEmpty(Host.Scene.Where(o => o.name == "raindrop(Clone)"));
+        Assert.Contains(Host.Scene, o => o.name == "raindrop(Clone)");
     }
 
     [Fact] // job 30
