@@ -195,8 +195,9 @@ public static class Scenes
         bird.flyInit = Clip("bird take-off", 0.5f);
         level.birds = new[] { bird };
 
-        Body<destructable>("crate", root, 1, 0, 0, 90).rigidbody.isKinematic = true;
-        GameObject.Find("crate").AddComponent<AudioSource>();
+        var crate = Body<destructable>("crate", root, 1, 0, 0, 90);
+        crate.rigidbody.isKinematic = true;
+        crate.gameObject.AddComponent<AudioSource>();
 
         var jump = Add<jumpCamera>("jump", root, 0, 0, 130);
         var trigger = jump.gameObject.AddComponent<Collider>();
