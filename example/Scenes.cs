@@ -281,7 +281,11 @@ public static class Scenes
         {
             string text = o.GetComponent<tk2dTextMesh>() is tk2dTextMesh t ? " text \"" + t.text.Replace("\n", " ") + "\"" : "";
             string sprite = o.GetComponent<tk2dSprite>() is tk2dSprite s ? " sprite " + s.spriteId : "";
-            Console.WriteLine(o.name + " " + o.transform.position + text + sprite);
+            string light = o.GetComponent<Light>() is Light l ? " intensity " + l.intensity.ToString("F2") : "";
+            string renderer = o.GetComponent<Renderer>() is Renderer r ? " renderer " + (r.enabled ? "on" : "off") : "";
+            string projector = o.GetComponent<Projector>() is Projector p ? " projector " + (p.enabled ? "on" : "off") : "";
+            Console.WriteLine(o.name + " " + o.transform.position + " rotation " + o.transform.rotation.eulerAngles
+                + text + sprite + light + renderer + projector);
         }
         Console.WriteLine("gui: " + string.Join(" | ", Host.GuiTexts));
         Console.WriteLine("time scale: " + Time.timeScale);

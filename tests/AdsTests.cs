@@ -68,6 +68,18 @@ public class AdsTests
         Assert.True(display == null);
         Assert.NotNull(GameObject.Find("default ad"));
         Assert.Contains("Image Download error: 404", Play.Log.ToString());
+
+        // The advert list is served, but it is no image: the icon is a small blank one, cached as it is.
+        ad.slotid = "NoImage1";
+        ad.imgURL = "http://torriro.com/a/ad/30/true";
+        display = (AdvertDisplay)Object.Instantiate(main.menuInterface.dynamicAds.advertIcon);
+        display.init(ad);
+        Play.Do("wait 0.1");
+        Assert.Contains(Host.Scene, o => o.name == "icon" && o.transform.parent == display.transform);
+        var cached = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+        Assert.True(cached.LoadImage(File.ReadAllBytes(Path.Combine(Play.Data, "HouseAds", "NoImage1.png"))));
+        Assert.Equal((8, 8), (cached.width, cached.height));
+        Assert.Equal(1, Play.Count("Image Download error"));
     }
 
     [Fact] // job 35

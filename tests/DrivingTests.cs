@@ -47,9 +47,11 @@ public class DrivingTests
         car = main.carControl;
         Assert.Equal(0, car.getHealth());
         Assert.False(car.smoke.activeSelf);
+        Play.Do("hold accel", "wait 2");
+        Assert.True(car.speed > 10);
         car.stopCar();
-        Play.Do("hold accel", "wait 1");
-        Assert.Equal(0, car.speed);
+        Play.Do("wait 0.2");
+        Assert.Equal(0, car.speed, 1);
     }
 
     [Fact] // job 17

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using RacingGameKit.RGKCar;
 using UnityEngine;
@@ -141,7 +142,9 @@ public class ScriptTests
         Host.Step();
         Assert.False(hud.activeSelf);
         Assert.True(logo.activeSelf);
-        Assert.Contains("CaptureScreenshot: screen_shoot_", Play.Log.ToString());
+        var shot = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+        Assert.True(shot.LoadImage(File.ReadAllBytes(Directory.GetFiles(Play.Data, "screen_shoot_*.jpg").Single())));
+        Assert.Equal((Screen.width, Screen.height), (shot.width, shot.height));
         Host.Step();
         Assert.True(hud.activeSelf);
         Assert.False(logo.activeSelf);
@@ -160,13 +163,13 @@ public class ScriptTests
         Assert.Equal(1, Play.Count("banner shown"));
 
         AVAppLovin.showInterstitial();
+        Play.Do("wait 0.1");
         Assert.Equal("HIDDENINTER", AVAppLovin.lastEvent);
-        AVAppLovin.interstitialReady = false;
+        AVAppLovin.showInterstitial();
         AVAppLovin.showInterstitial();
         Assert.True(AVAppLovin.interstitialQueued);
-        AVAppLovin.instance.onAppLovinEventReceived("loadedInter");
         Play.Do("gui toggle banner");
-        Assert.Equal(2, Play.Count("interstitial shows"));
+        Assert.Equal(3, Play.Count("interstitial shows"));
         Assert.False(AVAppLovin.interstitialQueued || AVAppLovin.bannerShown);
     }
 }

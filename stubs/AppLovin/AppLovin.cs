@@ -1,5 +1,5 @@
 // Stand-in for the AppLovin ad network plug-in: nothing is fetched or shown. Each call answers with
-// the event the network would send, by SendMessage to the listener object.
+// the event the network would send, by SendMessage to the listener object in the next frame.
 using UnityEngine;
 
 public static class AppLovin
@@ -21,5 +21,6 @@ public static class AppLovin
         Send("HIDDENINTER");
     }
 
-    static void Send(string eventName) => GameObject.Find(listener)?.SendMessage("onAppLovinEventReceived", eventName);
+    static void Send(string eventName) =>
+        Host.NextFrame.Add(() => GameObject.Find(listener)?.SendMessage("onAppLovinEventReceived", eventName));
 }

@@ -1,6 +1,6 @@
 // Stand-in for the car kit plug-in: a follow camera, an engine that holds gear and speed, and the
 // base controller that drives the car from the inputs its subclasses set. No physics engine: the
-// car moves along its forward, and its rigidbody's velocity says so.
+// car moves along its forward, slowed by its rigidbody's drag, and its velocity says so.
 using UnityEngine;
 
 namespace RacingGameKit
@@ -62,6 +62,7 @@ namespace RacingGameKit.RGKCar.CarControllers
                 speed = Mathf.MoveTowards(speed, CarEngine.CurrentGear > 0 ? 30 : -10, 8 * dt);
             else
                 speed = Mathf.MoveTowards(speed, 0, 2 * dt);
+            speed /= 1 + rigidbody.drag * dt;
 
             steer = Mathf.MoveTowards(steer, steerInput, 2 * dt);
             transform.Rotate(Vector3.up * steer * speed * 2 * dt);

@@ -47,12 +47,18 @@ namespace UnityEngine
         public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 
-    /// <summary>The phone's side: a link opened or a screenshot taken is printed.</summary>
+    /// <summary>The phone's side: a link opened is printed; a screenshot is a blank PNG of the screen's size.</summary>
     public static class Application
     {
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
         public static void Quit() => Host.QuitAsked = true;
-        public static void CaptureScreenshot(string filename) => Console.WriteLine("CaptureScreenshot: " + filename);
+        public static void CaptureScreenshot(string filename)
+        {
+            Directory.CreateDirectory(persistentDataPath);
+            var screen = new Texture2D(Screen.width, Screen.height, TextureFormat.RGBA32, false);
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), screen.EncodeToPNG());
+            Console.WriteLine("CaptureScreenshot: " + filename);
+        }
         /// <summary>The folder in PERSISTENT_DATA_PATH, else one under the user's home.</summary>
         public static string persistentDataPath => Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "game4x4");
@@ -138,6 +144,7 @@ namespace UnityEngine
             pixels = new byte[width * height * 4];
         }
 
+        /// <summary>Data that is no image leaves a blank 8 x 8 image, as the engine does.</summary>
         public bool LoadImage(byte[] data)
         {
             try
@@ -148,6 +155,7 @@ namespace UnityEngine
             }
             catch (Exception)
             {
+                (width, height, pixels) = (8, 8, new byte[8 * 8 * 4]);
                 return false;
             }
         }
