@@ -70,6 +70,15 @@ public static class Scenes
         return ads;
     }
 
+    static tk2dCamera UICamera()
+    {
+        var camera = Add<tk2dCamera>("UI camera", null, 0, 0, -10);
+        var ui = camera.gameObject.AddComponent<Camera>();
+        ui.orthographic = true;
+        ui.orthographicSize = 3.6f;
+        return camera;
+    }
+
     static AdvertDisplay Icon()
     {
         var icon = Add<AdvertDisplay>("advert");
@@ -87,10 +96,7 @@ public static class Scenes
         Add<AVAdMob>("AdMob").interstitialID = "interstitial";
         Add<AVAppLovin>("AppLovin");
 
-        main.UICam = Add<tk2dCamera>("UI camera", null, 0, 0, -10);
-        var ui = main.UICam.gameObject.AddComponent<Camera>();
-        ui.orthographic = true;
-        ui.orthographicSize = 3.6f;
+        main.UICam = UICamera();
         Transform uiRoot = main.UICam.transform;
 
         var menu = main.menuInterface = Add<menuInterfaces>("menu", uiRoot, 0, 0, 10);
@@ -227,9 +233,7 @@ public static class Scenes
     public static demo BuildDemo()
     {
         Host.Clear();
-        var ui = Add<tk2dCamera>("UI camera", null, 0, 0, -10).gameObject.AddComponent<Camera>();
-        ui.orthographic = true;
-        ui.orthographicSize = 3.6f;
+        UICamera();
         var demo = Add<demo>("demo");
         var icon = Icon();
         demo.dynamicAds = Adverts("icon advert", demo.transform, icon);
