@@ -62,9 +62,8 @@ public class AVAppLovin : MonoBehaviour {
 		case "DISPLAYED":
 			break;
 		case "HIDDENINTER":
-			// The ready flag is set again when an interstitial is hidden, before any new load has
-			// been confirmed.
-			interstitialReady = true;
+			// The next interstitial is loaded; LOADEDINTER sets the ready flag again.
+			AppLovin.PreloadInterstitial();
 			break;
 		case "CLICKED ":
 			break;

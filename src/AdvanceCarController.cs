@@ -112,9 +112,8 @@ public class AdvanceCarController : RacingGameKit.RGKCar.CarControllers.RGKCar_C
                             accelGUI.updateTouch(panPos);
                         }
                         break;
-                    // A cancelled touch never reaches Ended, so its ID stays claimed until every
-                    // finger is off the screen.
                     case TouchPhase.Ended:
+                    case TouchPhase.Canceled:
                         if (curTouch.fingerId == steerTouchID)
                         {
                             steerGUI.gameObject.SetActive(false);

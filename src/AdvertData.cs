@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class AdvertData : MonoBehaviour {
 	
@@ -24,8 +25,8 @@ public class AdvertData : MonoBehaviour {
 		adURL = data.GetAttribute ("adurl");
 		imgURL = data.GetAttribute ("imgurl");
 		hd = data.GetAttribute ("hd") == "true";
-		x = float.Parse (data.GetAttribute ("x"));
-		y = float.Parse (data.GetAttribute ("y"));
+		x = float.Parse (data.GetAttribute ("x"), CultureInfo.InvariantCulture);
+		y = float.Parse (data.GetAttribute ("y"), CultureInfo.InvariantCulture);
 		active = int.Parse (data.GetAttribute ("active"));
 		
 		slot = slotid;

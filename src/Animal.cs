@@ -99,7 +99,6 @@ public class Animal : MonoBehaviour {
                             }
                         }
                         else {
-                            checkRespawn -= Time.deltaTime;
                             targetRun = new Vector3(Random.Range(-10, 10), 0, Random.Range(-10, 10));
                             runTime = 1;
                         }
@@ -114,7 +113,7 @@ public class Animal : MonoBehaviour {
                 }
 
                 if (runTime > 0) {
-                    target.y = 0;
+                    targetRun.y = 0;
                     Vector3 targetNext = transform.position + (targetRun.normalized * speed * Time.deltaTime);
                     transform.LookAt(targetNext);
                     transform.position = targetNext;
@@ -125,6 +124,7 @@ public class Animal : MonoBehaviour {
                         isRun = true;
                     }
                     runTime -= Time.deltaTime;
+                    checkRespawn -= Time.deltaTime;
                 }
                 else if (isRun) {
                     animation.clip = idle[Random.Range(0, idle.Length)];

@@ -27,8 +27,8 @@ public class DynamicAds : MonoBehaviour {
 			ads = InHouseAds.instance.getAdverts (slot);
 			if (defaultAd != null && ads != null) {
 				defaultAd.SetActive (ads.Count == 0);
-				refreshAdvert ();
 			}
+			refreshAdvert ();
 			needInit = false;
 		}
 		if (needRefresh) {

@@ -41,7 +41,7 @@ public class InHouseAds : MonoBehaviour {
 	public void GetXMLFromServer()
 	{
 		LoadXmlFromCache();
-		if (m_XmlSrc == string.Empty || PlayerPrefs.GetInt ("advertUpdate") != DateTime.Now.Day) {
+		if (m_XmlSrc == string.Empty || PlayerPrefs.GetInt ("advertUpdate") != (DateTime.Today - DateTime.MinValue).Days) {
 			Debug.Log ("download xml");
 			StartCoroutine (DownloadXmlFromServer());
 		} else {
@@ -195,7 +195,7 @@ public class InHouseAds : MonoBehaviour {
 				m_XmlSrc = Encoding.UTF8.GetString(xmlDownload.bytes, 0, xmlDownload.bytes.Length);
 				
 				//save the date of today to the player prefs, so we can check it later to see if we need to update the xml
-				PlayerPrefs.SetInt("advertUpdate", DateTime.Now.Day);
+				PlayerPrefs.SetInt("advertUpdate", (DateTime.Today - DateTime.MinValue).Days);
 				PlayerPrefs.Save();
 
 				// write the downloaded XML data to the previously prepared file on the local device

@@ -250,7 +250,7 @@ public class Main : MonoBehaviour {
             rateScreen.SetActive(false);
             break;
 		case "shareButton":
-			AVAndroidInterface.sendTextMessage ("Check out this game I think you will LOVE it! 'Sniper Hunter 4x4'\nhttps://play.google.com/store/apps/details?id=com/evratro/sniperhunter4x4/");
+			AVAndroidInterface.sendTextMessage ("Check out this game I think you will LOVE it! 'Sniper Hunter 4x4'\nhttps://play.google.com/store/apps/details?id=com.evratro.sniperhunter4x4");
 			break;
 		}
 

@@ -57,7 +57,8 @@ public class MoreGamesPage : MonoBehaviour {
 	}
 	
 	IEnumerator showPanel(){
-		yield return Input.touchCount > 0;
+		while (Input.touchCount > 0)
+			yield return null;
 		holder.SetActive (true);
 	}
 	
@@ -86,6 +87,7 @@ public class MoreGamesPage : MonoBehaviour {
 					}
 					break;
 				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
 					if(touchID == curTouch.fingerId){
 						touchID = -1;
 						count = 0;

@@ -301,6 +301,7 @@ public class SniperInterface : MonoBehaviour
 
 					break;
 				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
 					if(t.fingerId == touchID)
 					{
 						touchID = -1;

@@ -62,6 +62,7 @@ public class SteerTouch : MonoBehaviour
 					}
 					break;
 				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
 					if(fingerID == t.fingerId)
 					{
 						fingerID = -1;
@@ -78,7 +79,7 @@ public class SteerTouch : MonoBehaviour
 		
 		if(fingerID == -1)
 		{
-			prevZ = transform.rotation.eulerAngles.z;
+			prevZ = 0;
 			// With no finger, the wheel returns by up to 15 degrees per frame.
 			totalRotation = Mathf.MoveTowards(totalRotation, 0, 15f);
 		}

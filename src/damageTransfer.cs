@@ -18,8 +18,6 @@ public class damageTransfer : MonoBehaviour
 	
 	public void OnCollisionStay(Collision col)
 	{
-		// Stay as well as Enter, so impacts are checked each contact frame.
-		transferTarget.checkImpact(col);
 	}
 	
 	void Update () 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,9 +13,12 @@ public class AdsTests
     public void AdvertListIsDownloadedOnceADay()
     {
         Play.Game();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a comma decimal separator
         Play.Do("wait 3");
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         var ads = InHouseAds.instance;
         Assert.True(ads.ready);
+        Assert.Equal((0.5f, 1.25f), (ads.adverts[0].x, ads.adverts[0].y));
         Assert.Equal(new[] { "Banner1 Banner", "IconAdvert1 IconAdvert", "IconAdvert2 IconAdvert" }, ads.adverts.Select(a => a.slotid + " " + a.slot));
         Assert.Equal(2, ads.getAdverts("IconAdvert").Count);
 

@@ -35,18 +35,24 @@ public class DrivingTests
     public void CrashesCostHealth()
     {
         var car = Play.Drive(out var main);
-        var rock = new GameObject("rock") { tag = "Obstacle" };
+        var rock = new GameObject("rock");
         rock.AddComponent<Collider>();
-        rock.transform.position = new Vector3(0, 0, 3);
-        Play.Do("wait 0.2");
-        Assert.Equal(0, car.getHealth());
-        Assert.True(car.smoke.activeSelf);
-
-        rock.tag = "Human";
-        Play.Do("tap restart", "wait 0.2");
-        car = main.carControl;
-        Assert.Equal(0, car.getHealth());
-        Assert.False(car.smoke.activeSelf);
+        foreach (var tag in new[] { "Obstacle", "Human" })
+        {
+            rock.tag = tag;
+            // One health a crash, however long the contact lasts.
+            for (int crash = 1; crash <= 2; crash++)
+            {
+                rock.transform.position = new Vector3(0, 0, 3);
+                Play.Do("wait 0.2");
+                Assert.Equal(1 - crash / 2f, car.getHealth());
+                rock.transform.position = Vector3.up * 50;
+                Play.Do("wait 0.1");
+            }
+            Assert.Equal(tag == "Obstacle", car.smoke.activeSelf);
+            Play.Do("tap restart", "wait 0.2");
+            car = main.carControl;
+        }
         Play.Do("hold accel", "wait 2");
         Assert.True(car.speed > 10);
         car.stopCar();

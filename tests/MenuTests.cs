@@ -128,6 +128,7 @@ public class MenuTests
         Play.Game();
         Play.Do("tap shareButton");
         Assert.Contains("OpenURL: sms:?body=Check%20out%20this%20game", Play.Log.ToString());
+        Assert.Contains("details%3Fid%3Dcom.evratro.sniperhunter4x4\n", Play.Log.ToString());
     }
 
     [Fact] // job 11

@@ -163,13 +163,14 @@ public class ScriptTests
         Assert.Equal(1, Play.Count("banner shown"));
 
         AVAppLovin.showInterstitial();
-        Play.Do("wait 0.1");
+        Host.Step();
         Assert.Equal("HIDDENINTER", AVAppLovin.lastEvent);
+        Assert.False(AVAppLovin.interstitialReady); // no new one loaded yet
         AVAppLovin.showInterstitial();
         AVAppLovin.showInterstitial();
         Assert.True(AVAppLovin.interstitialQueued);
         Play.Do("gui toggle banner");
-        Assert.Equal(3, Play.Count("interstitial shows"));
+        Assert.Equal(2, Play.Count("interstitial shows"));
         Assert.False(AVAppLovin.interstitialQueued || AVAppLovin.bannerShown);
     }
 }

@@ -11,6 +11,7 @@ public class WorldTests
     {
         var car = Play.Drive(out var main);
         var rabbit = main.currentLevel.animals[Animal.RABBIT];
+        Vector3 home = rabbit.transform.position;
         car.transform.position = new Vector3(0, 0, 15);
         Play.Do("wait 0.5");
         Assert.True(rabbit.transform.position.z > 41);
@@ -22,6 +23,12 @@ public class WorldTests
         car.transform.position = new Vector3(0, 0, -200);
         Play.Do("wait 31");
         Assert.False(rabbit.rigidbody.isKinematic || rabbit.collider.isTrigger);
+        // Far from home and the car, it goes home after ten seconds of wandering (within ~350 s).
+        rabbit.transform.position = home + Vector3.right * 100;
+        Host.FrameSeconds = 0.25f;
+        for (int i = 0; i < 80 && (rabbit.transform.position - home).magnitude > 10; i++) Play.Do("wait 5");
+        Host.FrameSeconds = 1 / 30f;
+        Assert.True((rabbit.transform.position - home).magnitude <= 10);
         car.transform.position = rabbit.transform.position - Vector3.forward;
         Play.Do("wait 0.1");
         Assert.Equal(2, PlayerPrefs.GetInt("rabbitKilled"));
