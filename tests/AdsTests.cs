@@ -13,9 +13,10 @@ public class AdsTests
     public void AdvertListIsDownloadedOnceADay()
     {
         Play.Game();
+        var culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a comma decimal separator
         Play.Do("wait 3");
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = culture;
         var ads = InHouseAds.instance;
         Assert.True(ads.ready);
         Assert.Equal((0.5f, 1.25f), (ads.adverts[0].x, ads.adverts[0].y));

@@ -25,9 +25,10 @@ public class WorldTests
         Assert.False(rabbit.rigidbody.isKinematic || rabbit.collider.isTrigger);
         // Far from home and the car, it goes home after ten seconds of wandering (within ~350 s).
         rabbit.transform.position = home + Vector3.right * 100;
+        float frame = Host.FrameSeconds;
         Host.FrameSeconds = 0.25f;
         for (int i = 0; i < 80 && (rabbit.transform.position - home).magnitude > 10; i++) Play.Do("wait 5");
-        Host.FrameSeconds = 1 / 30f;
+        Host.FrameSeconds = frame;
         Assert.True((rabbit.transform.position - home).magnitude <= 10);
         car.transform.position = rabbit.transform.position - Vector3.forward;
         Play.Do("wait 0.1");
