@@ -126,7 +126,7 @@ public class AVAppLovin : MonoBehaviour {
 			var label = GUI.skin.label;
 			var fline = 30;
 			GUI.skin.button.fontSize = fline;
-            fline = fline; GUI.skin.box.fontSize= fline; label.fontSize= fline;
+            GUI.skin.box.fontSize= fline; label.fontSize= fline;
 			float ypos = Screen.height/2;
             if (GUI.Button(new Rect(10, 10 + ypos, 300, 60), "toggle banner"))
             {

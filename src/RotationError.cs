@@ -10,10 +10,9 @@ public class RotationError : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        float angleReading = 0;
-        Vector3 axisReading = Vector3.left;
+        float angleReading;
+        Vector3 axisReading;
         checker.rotation.ToAngleAxis(out angleReading, out axisReading);
-        float errorRad = Vector3.Angle(checker.up, Vector3.up);
 
         transform.rotation = checker.rotation;
         // Copies the checker's rotation, then adds an extra spin about local up equal to the

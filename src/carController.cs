@@ -156,9 +156,8 @@ public class carController : RGKCar_C2_ControllerControllerBase
 	private void initGameOver(bool smoking)
 	{
 		
-		float speed = rigidbody.velocity.magnitude;
 		health--;
-		prevSpeed = speed;
+		prevSpeed = rigidbody.velocity.magnitude;
 		isCollision = true;	
 		
 		if(health <= 0)
@@ -181,7 +180,7 @@ public class carController : RGKCar_C2_ControllerControllerBase
 	
 	public float getHealth()
 	{
-		return (float)health / (float)maxHealth;
+		return (float)health / maxHealth;
 	}
 	
 	// Update is called once per frame
@@ -189,7 +188,6 @@ public class carController : RGKCar_C2_ControllerControllerBase
 	{
 		BrakePressed = false;
 		ThrottlePressed = false;
-		float keyboardAcc = 0;
 		
 		handbrake = 0;
 		
