@@ -7,7 +7,7 @@ using RacingGameKit.RGKCar.CarControllers;
 /// steers, one on the right half drives the throttle, and each half tracks at most one finger by
 /// its fingerId.
 /// </summary>
-public class AdvanceCarController : RacingGameKit.RGKCar.CarControllers.RGKCar_C2_ControllerControllerBase {
+public class AdvanceCarController : RGKCar_C2_ControllerControllerBase {
 
 	public static AdvanceCarController instance;
     public Camera cam;
@@ -26,7 +26,7 @@ public class AdvanceCarController : RacingGameKit.RGKCar.CarControllers.RGKCar_C
 
     void Start()
     {
-        Debug.Log(base.name);
+        Debug.Log(name);
         // The static instance is set here in Start, so other scripts that read it in their own
         // Awake will still find it null.
         instance = this;

@@ -150,7 +150,7 @@ public class Main : MonoBehaviour {
 			}
 			snipeScreen.gameObject.SetActive(false);
 			gameScreen.SetActive(false);
-			menuInterface.setupMenu(0);
+			menuInterface.setupMenu(menuInterfaces.MAIN_MENU);
 			break;
         case "zoomToggle":
             snipeScreen.toggleZoom();
@@ -226,7 +226,7 @@ public class Main : MonoBehaviour {
 			break;
 		case "exit game":
 			showAdvertNow = true;
-			menuInterface.setupMenu(1);
+			menuInterface.setupMenu(menuInterfaces.EXITGAME);
 			break;
 		case "screenshot":
 			break;

@@ -195,7 +195,7 @@ public class SniperInterface : MonoBehaviour
 	{
 		switch(animalID)
 		{
-		case 0:
+		case Animal.RABBIT:
 			rabbitKilled += 1;
 			// Equality means the notice fires only on the exact kill that crosses a threshold.
 			if(rabbitKilled == rabbitTarget1)
@@ -214,7 +214,7 @@ public class SniperInterface : MonoBehaviour
 			PlayerPrefs.SetInt("rabbitKilled",rabbitKilled);
 			updateRabbitCount();
 			break;
-		case 1:
+		case Animal.DEER:
 			deerKilled += 1;
 			if(deerKilled == deerTarget1)
 			{

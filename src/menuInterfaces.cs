@@ -37,14 +37,14 @@ public class menuInterfaces : MonoBehaviour {
 		
 		switch(id)
 		{
-		case (MAIN_MENU):
+		case MAIN_MENU:
 			dynamicAds.refreshAdvert();
 
 			mainMenu.SetActive(true);
 			advertsPanel.SetActive(true);
 			initBackground();
 			break;
-		case (EXITGAME):
+		case EXITGAME:
 			Main.instance.showAdvertNow = true;
 			exitGame.SetActive(true);
 			initBackground();
